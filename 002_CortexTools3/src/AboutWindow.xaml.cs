@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Globalization;
-using Aspen.Mvvm.ViewModels;
 using System.Reflection;
 
 namespace CortexTools3

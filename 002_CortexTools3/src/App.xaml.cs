@@ -7,9 +7,7 @@ using System.Windows;
 using CortexTools3.View;
 using CortexTools3.Settings;
 using Aspen.Mvvm.Domain;
-using Aspen.Configuration.Core;
 using ResourceLibrary.Brand;
-using AnalyticsHelper;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -81,7 +79,7 @@ namespace CortexTools3
             // Settings, device configuration and language are set in the default domain before the
             // child domain starts, and Main runs again there, so this block executes once in each
             // domain.
-            SettingManager UserSettingManager = new Accessor().Manager;
+            CortexConfigurationManager UserSettingManager = new Accessor().Manager;
             CurrentDeviceSingleton.CortexConfig = UserSettingManager.CortexConfiguration;
             Utility.SetCurrentLanguage();
             // Make an new Domain for all other code
@@ -360,7 +358,7 @@ namespace CortexTools3
             // appear while the splash is still showing.
             await Task.Delay(SplashTimeOut);
             
-            splash.Close(TimeSpan.Zero);
+            splash.Close();
             timer.Stop();
         }
     }

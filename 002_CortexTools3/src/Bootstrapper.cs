@@ -1,6 +1,5 @@
 using CortexTools3.Settings;
 using CortexTools3.View;
-using CortexTools3.ViewModel;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.UnityExtensions;
@@ -67,7 +66,7 @@ namespace CortexTools3
             else
                 initializer = CreateDelegateLocatorProvider();
 
-            catalog.AddModule(typeof(IModule));
+            catalog.AddModule(typeof(CortexTools3.Module.Module));
 
         }
         private IModuleInitializer CreateDelegateLocatorProvider()

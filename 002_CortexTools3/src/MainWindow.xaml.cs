@@ -21,7 +21,6 @@ using Aspen.Mvvm.VMDomain;
 using CortexTools3.Services;
 using CortexTools3.Settings;
 using ResourceLibrary;
-using ResourceLibrary.Extension;
 using PlacementMode = System.Windows.Controls.Primitives.PlacementMode;
 using CodeDevice = Aspen.Mvvm.Domain.CodeDevice;
 using WindowState = System.Windows.WindowState;

@@ -1,7 +1,4 @@
-using CortexTools3.Entities.Combined;
-using CortexTools3.Models;
 using CortexTools3.Settings;
-using CortexTools3.ViewModel;
 using Microsoft.Win32;
 using System;
 using System.Globalization;

@@ -305,7 +305,7 @@ namespace CortexTools3.Services
         };
         return (bool)dialog.ShowDialog();
       }
-      else if (ViewModel.GetType() == typeof(DeviceDFUViewModel))
+      else if (ViewModel.GetType() == typeof(BaseDFURecovery.DeviceDFUViewModel))
       {
         BaseDFURecovery dialogDFU = new BaseDFURecovery
         {

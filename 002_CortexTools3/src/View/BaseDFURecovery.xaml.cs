@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using Aspen.Mvvm.ViewModel;
 using System.Collections.ObjectModel;
-using Aspen.Mvvm.Domain.CodeDevice.CodeUtil;
 using System.Text;
 using Aspen.Mvvm.Domain;
 using System.Collections.Specialized;

@@ -502,7 +502,7 @@ namespace CortexTools3.View.MultiSizeImage
         private void CreateInitialFrame()
         {
             Uri uriSource;
-            if (Uri.TryCreate("package,,,/Blank.png", UriKind.Relative, out uriSource))
+            if (Uri.TryCreate("pack://application:,,,/Blank.png", UriKind.Absolute, out uriSource))
             {
                 BitmapImage initialFrameImage = new BitmapImage();
                 initialFrameImage.BeginInit();
