@@ -58,6 +58,7 @@ namespace ConfToCode
                             ConfigurationCode newConfigurationCode = new ConfigurationCode();
                             newConfigurationCode.inputString = currentFileName;
                             newConfigurationCode.inputType = getInputType(currentFileName);
+                            newConfigurationCode.productType = inputParameters.productType;
                             newConfigurationCode.captionOverride = inputParameters.captionOverride;
                             newConfigurationCode.outputPath = inputParameters.outputPath;
                             newConfigurationCode.outputType = inputParameters.outputType;
@@ -127,7 +128,7 @@ namespace ConfToCode
 
                 if (string.IsNullOrEmpty(inputParameters.workingString))
                 {
-                    return bitmaps;
+                    continue;
                 }
 
                 inputParameters.mkrsToDraw = SplitEnc.splitE(inputParameters);
@@ -277,7 +278,7 @@ namespace ConfToCode
         #region Revision functions
         //Appends the revision number found in the contents to the end of the name
 
-        private static string getRevision(string name, string contents)
+        internal static string getRevision(string name, string contents)
         {
             MatchCollection matches = Regex.Matches(contents, @"\$Revision:\s*\d+\s*\$");
             string endCode = "_[0-9]{2}$"; //Ends with _ and 2 digits (or more)

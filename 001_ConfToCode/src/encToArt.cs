@@ -257,6 +257,11 @@ namespace ConfToCode
                 QRCode qrCode = new QRCode(qrCodeData);
                 int scale = moduleSize / 2;
                 Bitmap qrCodeImage = qrCode.GetGraphic(scale, Color.Black, Color.White, true);
+                // Mono gives a new bitmap no resolution, which SetResolution in eToA refuses
+                if (qrCodeImage.HorizontalResolution == 0)
+                {
+                    qrCodeImage.SetResolution(96, 96);
+                }
                 return qrCodeImage;
             }
             else
