@@ -192,7 +192,7 @@ namespace Aspen.Mvvm.ViewModel
         }
 
         /// <summary>
-        /// Opens what the clicked menu item names.
+        /// Opens the dialog or page that the clicked menu item names.
         /// </summary>
         public void ExecuteChangedHandler(object sender, RoutedEventArgs e)
         {
@@ -225,6 +225,21 @@ namespace Aspen.Mvvm.ViewModel
                     break;
                 case "BaseStationRecoveryMenu":
                     dlgService.ShowDialog(new CortexTools3.View.BaseDFURecovery.DeviceDFUViewModel(), DialogID.None);
+                    break;
+                case "ReaderPageMenu":
+                    CodeDeviceViewModel.Current.CurrentViewModel = CodeDeviceViewModel.DownloadViewModel;
+                    break;
+                case "FileBrowserPageMenu":
+                    CodeDeviceViewModel.Current.CurrentViewModel = ViewModelDomainLocator.FileBrowserViewModel;
+                    break;
+                case "ImageUploadPageMenu":
+                    CodeDeviceViewModel.Current.CurrentViewModel = ViewModelDomainLocator.ImageUploadViewModel;
+                    break;
+                case "ImagePageMenu":
+                    CodeDeviceViewModel.Current.CurrentViewModel = ViewModelDomainLocator.ImageViewModel;
+                    break;
+                case "AdvancedPageMenu":
+                    CodeDeviceViewModel.Current.CurrentViewModel = ViewModelDomainLocator.AdvancedViewModel;
                     break;
             }
         }
@@ -408,6 +423,7 @@ namespace Aspen.Mvvm.VMDomain
         public static ImageViewModel ImageViewModel { get; } = new ImageViewModel();
         public static ImageUploadingViewModel ImageUploadViewModel { get; } = new ImageUploadingViewModel();
         public static FileBrowserTabViewModel FileBrowserViewModel { get; } = new FileBrowserTabViewModel();
+        public static AdvancedViewModel AdvancedViewModel { get; } = new AdvancedViewModel();
         public static DownloadViewModel DefaultViewModel => CodeDeviceViewModel.DownloadViewModel;
     }
 }
