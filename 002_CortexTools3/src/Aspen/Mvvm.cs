@@ -55,13 +55,8 @@ namespace Aspen.Mvvm.Domain
 
     public interface IDLGService
     {
-        MessageBoxResult Show(string message, MessageBoxButton messageBoxButton = MessageBoxButton.OK);
-        MessageBoxResult Show(string message, string wndTitle, MessageBoxButton messageBoxButton, MessageBoxImage messageBoxImage);
         string ShowOpenFileDialog(string Filter, string Title, bool CheckFileExists = true, int FilterIndex = 1, string InitialDirectory = null);
-        string ShowSaveFileDialog(string Filter, string Title, bool OverwritePrompt = true);
         void ShowAbout();
-        void ShowWaitDialog(bool bShow);
-        void ShowWaitForFileDialog(bool bShow);
         bool ShowDialog(object ViewModel, Aspen.Mvvm.ViewModel.DialogID dialogID);
     }
 

@@ -327,7 +327,7 @@ namespace Aspen.Mvvm.ViewModel
             Directory.CreateDirectory(ImageFolder);
         }
 
-        public static string ImageFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CortexTools3");
+        private static string ImageFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CortexTools3");
     }
 
     public class AdvancedViewModel : NotifyPropertyChanged

@@ -46,6 +46,7 @@ namespace Microsoft.Shell
         {
             if (singleInstanceMutex != null)
             {
+                singleInstanceMutex.ReleaseMutex();
                 singleInstanceMutex.Close();
                 singleInstanceMutex = null;
             }
