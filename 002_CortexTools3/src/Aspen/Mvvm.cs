@@ -55,8 +55,11 @@ namespace Aspen.Mvvm.Domain
 
     public interface IDLGService
     {
+        MessageBoxResult Show(string message, MessageBoxButton messageBoxButton, MessageBoxImage messageBoxImage);
         string ShowOpenFileDialog(string Filter, string Title, bool CheckFileExists = true, int FilterIndex = 1, string InitialDirectory = null);
+        string ShowSaveFileDialog(string Filter, string Title, bool OverwritePrompt = true);
         void ShowAbout();
+        void ShowWaitDialog(bool bShow);
         bool ShowDialog(object ViewModel, Aspen.Mvvm.ViewModel.DialogID dialogID);
     }
 

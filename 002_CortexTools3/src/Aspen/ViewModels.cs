@@ -293,6 +293,13 @@ namespace Aspen.Mvvm.ViewModel
     {
         private bool fileUploadOpenIsEnabled;
 
+        public ImageUploadingViewModel()
+        {
+            SaveImageCommand = new RelayCommand(SaveImage);
+        }
+
+        public ICommand SaveImageCommand { get; }
+
         public static bool ImageCompressionLevelEnabled { get; set; }
         public static Visibility JpegRelatedItems { get; set; } = Visibility.Collapsed;
         public static string OpenFileNameString { get; set; } = string.Empty;
@@ -325,6 +332,22 @@ namespace Aspen.Mvvm.ViewModel
         public void CheckForImageFolders()
         {
             Directory.CreateDirectory(ImageFolder);
+        }
+
+        /// <summary>
+        /// Saves a copy of the image opened last under a name the user picks.
+        /// </summary>
+        private void SaveImage()
+        {
+            IDLGService dlgService = CodeDeviceViewModel.DLGService;
+            if (!File.Exists(OpenFileNameString))
+            {
+                dlgService.Show("Open or drop an image first.", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return;
+            }
+            string fileName = dlgService.ShowSaveFileDialog("Images|*.bmp;*.pgm;*.jpg;*.png", "Save Image");
+            if (!string.IsNullOrEmpty(fileName))
+                File.Copy(OpenFileNameString, fileName, true);
         }
 
         private static string ImageFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CortexTools3");
@@ -373,7 +396,27 @@ namespace Aspen.Mvvm.ViewModel
 
     public class FileBrowserTabViewModel : NotifyPropertyChanged
     {
+        public FileBrowserTabViewModel()
+        {
+            RefreshFilesCommand = new RelayCommand(RefreshFiles);
+        }
+
+        public ObservableCollection<UploadFileListItem> UploadFiles { get; } = new ObservableCollection<UploadFileListItem>();
         public List<UploadFileListItem> ListOfSelectedItems { get; set; } = new List<UploadFileListItem>();
+        public ICommand RefreshFilesCommand { get; }
+
+        /// <summary>
+        /// Lists the files in the upload folder, with the wait dialog up meanwhile.
+        /// </summary>
+        private void RefreshFiles()
+        {
+            IDLGService dlgService = CodeDeviceViewModel.DLGService;
+            dlgService.ShowWaitDialog(true);
+            UploadFiles.Clear();
+            foreach (string file in Directory.GetFiles(CortexTools3.Settings.CurrentSettings.Settings.UploadFileDirectory))
+                UploadFiles.Add(new UploadFileListItem(file));
+            dlgService.ShowWaitDialog(false);
+        }
 
         /// <summary>
         /// The main window's view model while it shows this page, else null.
@@ -386,6 +429,14 @@ namespace Aspen.Mvvm.ViewModel
 
     public class UploadFileListItem
     {
+        public UploadFileListItem(string filePath)
+        {
+            FilePath = filePath;
+        }
+
+        public string FilePath { get; }
+
+        public override string ToString() => Path.GetFileName(FilePath);
     }
 
     public class UpdateSWFWDialogVM
