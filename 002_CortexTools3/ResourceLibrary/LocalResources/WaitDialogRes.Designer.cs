@@ -72,7 +72,7 @@ namespace ResourceLibrary.LocalResources
         }
 
         /// <summary>
-        /// Looks up a localized string similar to Please wait while the files are read from the device....
+        /// Looks up a localized string similar to Please wait while the files are listed....
         /// </summary>
         public static string FileBrowserWaitContent
         {
