@@ -31,12 +31,6 @@ namespace Aspen.Mvvm.Domain
     {
         public class DeviceStatusArgs : EventArgs
         {
-            public DeviceStatusOptions Status { get; }
-
-            public DeviceStatusArgs(DeviceStatusOptions status)
-            {
-                Status = status;
-            }
         }
 
         public delegate void UploadImageCompletedHandler(object sender, IntPtr imageData, uint imageDataLength, string imageType);
@@ -83,7 +77,7 @@ namespace Aspen.Mvvm.Domain
             set
             {
                 deviceStatus = value;
-                OnDeviceStatusUpdate?.Invoke(this, new DeviceStatusArgs(value));
+                OnDeviceStatusUpdate?.Invoke(this, new DeviceStatusArgs());
             }
         }
 

@@ -66,14 +66,7 @@ namespace Aspen.Mvvm.ViewModel
 
         public MainWindowViewModel(ModelStateToken token, IDialogService dialogService, IInputElement shell, BackgroundWorker worker)
         {
-            DialogService = dialogService;
-            Shell = shell;
-            Worker = worker;
         }
-
-        public IDialogService DialogService { get; }
-        public IInputElement Shell { get; }
-        public BackgroundWorker Worker { get; }
 
         public IModel Model
         {
@@ -101,14 +94,12 @@ namespace Aspen.Mvvm.ViewModel
 
         internal static CodeDeviceViewModel Current { get; private set; }
         internal static IDLGService DLGService { get; private set; }
-        internal static IDialogService DialogService { get; private set; }
 
         public static DownloadViewModel DownloadViewModel { get; } = new DownloadViewModel();
         public static MainMenuViewModel MainMenuViewModel => ViewModelDomainLocator.MainMenuViewModel;
 
         public CodeDeviceViewModel(IDialogService dialogService, IDLGService dlgService)
         {
-            DialogService = dialogService;
             DLGService = dlgService;
             Current = this;
             CodeDeviceFactory.LoadDevices();
