@@ -222,7 +222,7 @@ namespace ConfToCode
             foreach (var hexPair in fc)
             {
                 // First ensure the value is in hex
-                Regex r = new Regex("[A-F0-9][A-F0-9]", RegexOptions.IgnoreCase);
+                Regex r = new Regex("^[A-F0-9][A-F0-9]$", RegexOptions.IgnoreCase);
                 if (!r.Match(hexPair).Success)
                 {
                     throw new ApplicationException(Properties.Resources.IllegalCharacter + hexPair);

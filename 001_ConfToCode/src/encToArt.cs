@@ -149,36 +149,41 @@ namespace ConfToCode
                 {
                     if (realBarcodeCode != string.Empty)
                     {
-                        Bitmap datamatrix = fetchArt(realBarcodeCode, param, param.milSize);
-                        TextBmpInfo txt = textToBmp(textLine);
-                        if (datamatrix.Width > txt.w)
+                        using (Bitmap datamatrix = fetchArt(realBarcodeCode, param, param.milSize))
                         {
-                            finalWidth = datamatrix.Width;
-                            textX = (datamatrix.Width + (upperRectX * 2) - txt.w) / 2;
+                            TextBmpInfo txt = textToBmp(textLine);
+                            if (datamatrix.Width > txt.w)
+                            {
+                                finalWidth = datamatrix.Width;
+                                textX = (datamatrix.Width + (upperRectX * 2) - txt.w) / 2;
+                            }
+                            else
+                            {
+                                finalWidth = txt.w;
+                                insetLength = ((txt.w + (upperRectX * 2)) - datamatrix.Width) / 2;
+                            }
+                            finalHeight = datamatrix.Height + txt.h + 1;//divider line
+                            textStartY = datamatrix.Height;
+
+                            //Draw the text box with the label
+                            //The resolution gets dropped here.  Need to set the resolution of the destination bitmap
+                            using (Bitmap outputBitmap = new Bitmap(finalWidth, finalHeight))
+                            {
+                                outputBitmap.SetResolution(datamatrix.HorizontalResolution, datamatrix.VerticalResolution);
+                                using (Graphics graphicsOutputImage = Graphics.FromImage(outputBitmap))
+                                {
+                                    graphicsOutputImage.InterpolationMode = InterpolationMode.NearestNeighbor;
+                                    graphicsOutputImage.PixelOffsetMode = PixelOffsetMode.HighQuality;
+                                    graphicsOutputImage.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
+                                    graphicsOutputImage.Clear(Color.White);
+                                    graphicsOutputImage.DrawImage(datamatrix, new Rectangle(insetLength, upperRectY, datamatrix.Width, datamatrix.Height), 0, 0,
+                                        datamatrix.Width, datamatrix.Height, GraphicsUnit.Pixel);
+                                    graphicsOutputImage.DrawString(txt.text, txt.textFont, txt.brush, textX, textStartY);
+                                }
+                                double scaleToApply = Convert.ToDouble(param.outputScaling) * 0.75;
+                                bmpObject.barcodeBitmap = ConfToCode.scaleBitmap(outputBitmap, scaleToApply);
+                            }
                         }
-                        else
-                        {
-                            finalWidth = txt.w;
-                            insetLength = ((txt.w + (upperRectX * 2)) - datamatrix.Width) / 2;
-                        }
-                        finalHeight = datamatrix.Height + txt.h + 1;//divider line
-                        textStartY = datamatrix.Height;
-                        
-                        //Draw the text box with the label
-                        //The resolution gets dropped here.  Need to set the resolution of the destination bitmap
-                        Bitmap outputBitmap = new Bitmap(finalWidth, finalHeight);
-                        outputBitmap.SetResolution(datamatrix.HorizontalResolution, datamatrix.VerticalResolution);
-                        Graphics graphicsOutputImage = Graphics.FromImage(outputBitmap);
-                        graphicsOutputImage.InterpolationMode = InterpolationMode.NearestNeighbor;
-                        graphicsOutputImage.PixelOffsetMode = PixelOffsetMode.HighQuality;
-                        graphicsOutputImage.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
-                        graphicsOutputImage.Clear(Color.White);
-                        graphicsOutputImage.DrawImage(datamatrix, new Rectangle(insetLength, upperRectY, datamatrix.Width, datamatrix.Height), 0, 0,
-                            datamatrix.Width, datamatrix.Height, GraphicsUnit.Pixel);
-                        graphicsOutputImage.DrawString(txt.text, txt.textFont, txt.brush, textX, textStartY);
-                        graphicsOutputImage.Dispose();
-                        double scaleToApply = Convert.ToDouble(param.outputScaling) * 0.75;
-                        bmpObject.barcodeBitmap = ConfToCode.scaleBitmap(outputBitmap, scaleToApply);
                         bitmaps.Add(bmpObject);
                     }
                 }
@@ -193,7 +198,8 @@ namespace ConfToCode
 
                 try
                 {
-                    if (param.writeBarcodes)
+                    // A marker with nothing to encode, or one that overflowed, has no bitmap to write
+                    if (param.writeBarcodes && bmpObject.barcodeBitmap != null)
                     {
                         ImageFormat imageFormat = ImageFormat.Png;
                         switch (param.outputType)
@@ -285,14 +291,18 @@ namespace ConfToCode
         private static TextBmpInfo textToBmp(string text)
         {
             TextBmpInfo textObject = new TextBmpInfo();
-            Bitmap initHelp = new Bitmap(1, 1);
-            initHelp.SetResolution(600, 600);
-            textObject.text = text;
-            textObject.brush = new SolidBrush(Color.Black);
-            textObject.textFont = new Font("Times New Roman", 72, FontStyle.Regular, GraphicsUnit.Pixel);
-            Graphics g = Graphics.FromImage(initHelp);
-            textObject.w = (int)g.MeasureString(textObject.text, textObject.textFont).Width;
-            textObject.h = (int)g.MeasureString(textObject.text, textObject.textFont).Height;
+            using (Bitmap initHelp = new Bitmap(1, 1))
+            {
+                initHelp.SetResolution(600, 600);
+                textObject.text = text;
+                textObject.brush = new SolidBrush(Color.Black);
+                textObject.textFont = new Font("Times New Roman", 72, FontStyle.Regular, GraphicsUnit.Pixel);
+                using (Graphics g = Graphics.FromImage(initHelp))
+                {
+                    textObject.w = (int)g.MeasureString(textObject.text, textObject.textFont).Width;
+                    textObject.h = (int)g.MeasureString(textObject.text, textObject.textFont).Height;
+                }
+            }
             return textObject;
         }
         #endregion

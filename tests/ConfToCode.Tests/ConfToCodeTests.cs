@@ -134,6 +134,7 @@ namespace ConfToCode.Tests
         {
             Assert.Equal("\u0001X\u001D\u0002ABC\u0004\n", Only(Run(WriteInput("m.mkr", "// marker\n%01X%1D%02ABC%04\n"), "CR8x")));
             Assert.Equal("CMD1", Only(Run(WriteInput("m.crmkr", "// marker\nCMD1 // note\n"), "CR82x")));
+            Assert.Empty(Run(WriteInput("c.mkr", "// comment only\n"), "CR8x")); // nothing to write
         }
 
         [Fact]
