@@ -50,11 +50,11 @@ namespace CortexTools3
                     using (StreamWriter log = new StreamWriter(strLogFile, true))
                     {
 
-                        // These writes are not awaited; the writer is disposed right after, which
-                        // flushes the buffered lines into the file.
-                        log.WriteLineAsync(timeNow);
-                        log.WriteLineAsync(strLogText);
-                        log.WriteLineAsync();
+                        // The writes finish before the writer is disposed, which flushes the
+                        // buffered lines into the file.
+                        log.WriteLine(timeNow);
+                        log.WriteLine(strLogText);
+                        log.WriteLine();
 
                     }
                 }

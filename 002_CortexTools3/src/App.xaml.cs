@@ -326,8 +326,12 @@ namespace CortexTools3
                 // If the query yields no rows, FirstOrDefault returns null and ToString throws;
                 // the catch leaves both values as "Unknown", and a model failure keeps an OS value
                 // already read.
-                version = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem").Get().Cast<ManagementObject>().Select(x => x.GetPropertyValue("Caption")).FirstOrDefault().ToString();
-                model = new ManagementObjectSearcher("SELECT Name FROM Win32_ComputerSystemProduct").Get().Cast<ManagementObject>().Select(x => x.GetPropertyValue("Name")).FirstOrDefault().ToString();
+                using (var osSearcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+                using (var osResults = osSearcher.Get())
+                    version = osResults.Cast<ManagementObject>().Select(x => x.GetPropertyValue("Caption")).FirstOrDefault().ToString();
+                using (var modelSearcher = new ManagementObjectSearcher("SELECT Name FROM Win32_ComputerSystemProduct"))
+                using (var modelResults = modelSearcher.Get())
+                    model = modelResults.Cast<ManagementObject>().Select(x => x.GetPropertyValue("Name")).FirstOrDefault().ToString();
             }
             catch (Exception)
             {

@@ -51,7 +51,7 @@ namespace CortexTools3
         protected override void InitializeShell()
         {
             ConfigureModuleCatalog();
-            Shell = (DependencyObject)Application.Current.MainWindow;
+            Application.Current.MainWindow = (Window)Shell;
             Application.Current.MainWindow.Show();
         }
 

@@ -116,8 +116,8 @@ namespace CortexTools3
             int uFlags);
 
         /// <summary>
-        /// While true, the real Closing event is cancelled. Direct calls to Window_Closing pass
-        /// null args and skip this check.
+        /// While true, closing is cancelled, whether it comes from the Closing event, the close
+        /// command or the system close.
         /// </summary>
         public static bool WaitForExistingFWU
         {
@@ -604,7 +604,7 @@ namespace CortexTools3
             // Stored for MainWindowStateChangeRaised, which reads the command name when the window
             // is minimized.
             lastExecutedRoutedEventArgs = e;
-            if (e.RoutedEvent.Name == "MinimizeCommand")
+            if ((e.Command as RoutedCommand)?.Name == "MinimizeWindow")
             {
                 PerformSystemWindowChangeWhenCommanded();
                 return;
@@ -673,9 +673,10 @@ namespace CortexTools3
         private void CommandBinding_Executed_Close(object sender, ExecutedRoutedEventArgs e)
         {
             e.Handled = true;
-            // Called with null args, so WaitForExistingFWU is not checked here. Unless the app is
-            // restarting, Window_Closing ends the process and CloseWindow is not reached.
-            Window_Closing(sender, null);
+            // While WaitForExistingFWU is set, Window_Closing returns and the Closing event that
+            // CloseWindow raises is cancelled. Otherwise, unless the app is restarting,
+            // Window_Closing ends the process and CloseWindow is not reached.
+            Window_Closing(sender, new CancelEventArgs());
             SystemCommands.CloseWindow(this);
         }
 
@@ -822,11 +823,16 @@ namespace CortexTools3
             }
             else if (Storyboard.Contains("Hide"))
             {
-                sb.Completed += (o, s) =>
+                // The handler removes itself, so repeated clicks do not pile up handlers on the
+                // shared storyboard.
+                EventHandler onCompleted = null;
+                onCompleted = (o, s) =>
                 {
+                    sb.Completed -= onCompleted;
                     btnHide.Visibility = Visibility.Hidden;
                     btnShow.Visibility = Visibility.Visible;
                 };
+                sb.Completed += onCompleted;
             }
             sb.Begin(pnl);
         }
@@ -852,18 +858,19 @@ namespace CortexTools3
             // value.
             if (queryCancelAutoPlay == 0) queryCancelAutoPlay = RegisterWindowMessage("QueryCancelAutoPlay");
             if (queryExitWindow == 0) queryExitWindow = RegisterWindowMessage("CloseWindow");
+            // Answering TRUE to the shell's autoplay query cancels autoplay.
             if (msg == queryCancelAutoPlay)
             {
-                SetWindowLong(hWnd, 0, 0);
+                handled = true;
                 queryCancelAutoPlay = 0;
-                return new IntPtr(0);
+                return new IntPtr(1);
             }
             // The close logic runs while the system close is still being handled. handled is left
             // false, so the default close continues.
             if (msg == WM_SYSCOMMAND && wParam.ToInt32() == SC_CLOSE)
             {
                 ClosedByXButtonOrAltF4 = true;
-                Window_Closing(this, null);
+                Window_Closing(this, new CancelEventArgs());
             }
             return new IntPtr(msg);
         }
@@ -879,8 +886,8 @@ namespace CortexTools3
         /// <param name="e"></param>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            // Args are null on direct calls from the close command and WndProc, so only the real
-            // Closing event can be cancelled.
+            // The close command and WndProc pass their own args, so a firmware update in progress
+            // stops every kind of close.
             if (e != null)
             {
                 e.Cancel = _stopExiting;
@@ -922,10 +929,10 @@ namespace CortexTools3
             // silently.
             try
             {
-                // Every entry in the roaming folder is deleted, whatever its type.
+                // Every file in the roaming folder is deleted, whatever its type; subfolders stay.
                 if (Directory.Exists(strUserAppDataFolder))
                 {
-                    var files = Directory.GetFileSystemEntries(strUserAppDataFolder);
+                    var files = Directory.GetFiles(strUserAppDataFolder);
                     foreach (var element in files) File.Delete(element);
                 }
                 if (Directory.Exists(strCommonAppDataFolder))

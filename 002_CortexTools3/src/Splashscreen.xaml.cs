@@ -91,16 +91,21 @@ namespace CortexTools3
                         catch (Exception ex)
                         {
                             MessageBox.Show("There was a problem closing one of the processes that cannot be running parallel to this application, so this application is being forced to close itself down.\n\r\nHere is the error message : " + ex.Message + "\r\n", "Closing CortexTools2");
-                            this.Close();
+                            // The application cannot run beside that process, so it ends here; closing
+                            // only this window would make the later Show throw.
+                            Environment.Exit(0);
                         }
                     
                     }
                     else
                     {
-                        this.Close();
+                        Environment.Exit(0);
                     }
 
                 }
+
+                foreach (Process p in processByName)
+                    p.Dispose();
             }
         }
 

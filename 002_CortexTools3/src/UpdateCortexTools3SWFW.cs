@@ -145,12 +145,12 @@ namespace CortexTools3
                     return false;
                 }
 
-                var client = new HttpClient();
+                using (var client = new HttpClient())
                 using (var fileDlResponse = await client.GetAsync(URL, HttpCompletionOption.ResponseHeadersRead))
                 {
-                    if (fileDlResponse.StatusCode == HttpStatusCode.NotFound)
+                    if (!fileDlResponse.IsSuccessStatusCode)
                     {
-                        throw new Exception(string.Format("Update file {0} : {1}  Response = {2}", Path.GetFileName(URL), HttpStatusCode.NotFound, fileDlResponse));
+                        throw new Exception(string.Format("Update file {0} : {1}  Response = {2}", Path.GetFileName(URL), fileDlResponse.StatusCode, fileDlResponse));
                     }
                     using (var streamToReadFrom = await fileDlResponse.Content.ReadAsStreamAsync())
                     {

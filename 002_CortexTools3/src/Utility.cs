@@ -20,7 +20,7 @@ namespace CortexTools3
             if (registry == null) registry = ResourceLibrary.Brand.Properties.Resources.DefaultLanguageName;
             else registryLocal = registry.ToUpper();
 
-            if (registryLocal.Length > 2)
+            if (registryLocal.Length >= 2)
                 languageLocal = registryLocal.Substring(0, 2);
 
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo(registry);
@@ -37,19 +37,21 @@ namespace CortexTools3
             try
             {
                 RegistryKey users = Registry.CurrentUser;
-                RegistryKey key = users.OpenSubKey(locationLanguage);
-                if (key == null) return null;
-                object value = key.GetValue(Keyname);
-                if (value != null)
+                using (RegistryKey key = users.OpenSubKey(locationLanguage))
                 {
-                    return value.ToString();
+                    if (key == null) return null;
+                    object value = key.GetValue(Keyname);
+                    if (value != null)
+                    {
+                        return value.ToString();
+                    }
+                    else if (Keyname == "UICulture")
+                    {
+                        SetRegistryValue("UICulture", ResourceLibrary.Brand.Properties.Resources.DefaultLanguageName, RegistryValueKind.String);
+                        return ResourceLibrary.Brand.Properties.Resources.DefaultLanguageName;
+                    }
+                    else return null;
                 }
-                else if (Keyname == "UICulture")
-                {
-                    SetRegistryValue("UICulture", ResourceLibrary.Brand.Properties.Resources.DefaultLanguageName, RegistryValueKind.String);
-                    return ResourceLibrary.Brand.Properties.Resources.DefaultLanguageName;
-                }
-                else return null;
             }
             catch (Exception ) { return null; }
         }
@@ -58,8 +60,8 @@ namespace CortexTools3
             try
             {
                 RegistryKey users = Registry.CurrentUser;
-                RegistryKey key = users.CreateSubKey(locationLanguage);
-                key.SetValue(Keyname, value, kind);
+                using (RegistryKey key = users.CreateSubKey(locationLanguage))
+                    key.SetValue(Keyname, value, kind);
                 return true;
             }
             catch (Exception) { return false; }

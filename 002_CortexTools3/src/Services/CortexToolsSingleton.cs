@@ -214,7 +214,7 @@ namespace CortexTools3.Services
               deviceCode = RawDeviceCode;
               itemToReplace = selectedDevice;
               name = item.Value.DeviceName;
-              return;
+              break;
             }
           }
         }

@@ -159,10 +159,15 @@ namespace CortexTools3.Services
 
     /// <summary>
     /// The dispatcher field is the one current when this service was built. A call from another
-    /// thread marshals Show onto the application dispatcher.
+    /// thread runs on the application dispatcher, where the dialog is built, shown and closed.
     /// </summary>
     public void ShowWaitForFileDialog(bool bShow)
     {
+      if (!dispatcher.CheckAccess())
+      {
+        Application.Current.Dispatcher.Invoke(delegate { ShowWaitForFileDialog(bShow); });
+        return;
+      }
       if (bShow)
       {
         waitDialog = new WaitDialog
@@ -172,10 +177,7 @@ namespace CortexTools3.Services
           LoadingContent = WaitDialogRes.FileBrowserWaitForFileUpload,
         };
 
-        if (dispatcher.CheckAccess())
-          waitDialog.Show();
-        else
-          Application.Current.Dispatcher.Invoke(delegate { waitDialog.Show(); });
+        waitDialog.Show();
       }
       else
       {
@@ -188,10 +190,16 @@ namespace CortexTools3.Services
 
     /// <summary>
     /// This shares the waitDialog field with ShowWaitForFileDialog, so a false call to either
-    /// closes whichever wait dialog was opened last.
+    /// closes whichever wait dialog was opened last. A call from another thread runs on the
+    /// application dispatcher.
     /// </summary>
     public void ShowWaitDialog(bool bShow)
     {
+      if (!dispatcher.CheckAccess())
+      {
+        Application.Current.Dispatcher.Invoke(delegate { ShowWaitDialog(bShow); });
+        return;
+      }
       if (bShow)
       {
         waitDialog = new WaitDialog
@@ -201,10 +209,7 @@ namespace CortexTools3.Services
           LoadingContent = WaitDialogRes.FileBrowserWaitContent,
         };
 
-        if (dispatcher.CheckAccess())
-          waitDialog.Show();
-        else
-          Application.Current.Dispatcher.Invoke(delegate { waitDialog.Show(); });
+        waitDialog.Show();
       }
       else
       {
@@ -248,15 +253,16 @@ namespace CortexTools3.Services
             }
             else
             {
-              Application.Current.Dispatcher.Invoke(delegate
+              return Application.Current.Dispatcher.Invoke(delegate
               {
                 serialConfigurationDialog = new SerialConfigurationDialog
                 {
                   Owner = WndParent,
                   DataContext = ViewModel,
                 };
+
+                return (bool)serialConfigurationDialog.ShowDialog();
               });
-              return false;
             }
         }
       }

@@ -261,7 +261,7 @@ namespace CortexTools3.View
 
             private void OnDownloadStatusHandler(object sender, bool DownloadStatus)
             {
-                var _uiDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+                var _uiDispatcher = System.Windows.Application.Current.Dispatcher;
                 _uiDispatcher.Invoke(new Action(() =>
                 {
                     DownloadProgress = DownloadStatus;

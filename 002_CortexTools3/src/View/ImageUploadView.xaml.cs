@@ -29,8 +29,8 @@ namespace CortexTools3.View
 
         private void ImageBMP_Checked(object sender, RoutedEventArgs e)
         {
-            // Checked fires only when this button becomes selected, so IsChecked is true at this
-            // point.
+            // Checked and Unchecked both come here, so IsChecked tells whether this format is
+            // now selected.
             imageBMPChecked = DataContext is ImageUploadingViewModel && (sender as RadioButton).IsChecked.Value;
             (DataContext as ImageUploadingViewModel).ImageBMPIsChecked = imageBMPChecked;
         }

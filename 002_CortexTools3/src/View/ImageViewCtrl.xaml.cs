@@ -49,8 +49,8 @@ namespace CortexTools3.View
         }
 
         /// <summary>
-        /// Called by the device. Detaches itself only when the sending device's name matches the
-        /// selected device; otherwise it drops the reference to the selected device.
+        /// Called by the device. Detaches itself when the sending device's name matches the
+        /// selected device; otherwise it detaches from both events and drops the selected device.
         /// </summary>
         private void DeviceSelected_OnUploadImageCompleted(
             object sender, IntPtr imageData, uint imageDataLength, string imageType)
@@ -66,8 +66,12 @@ namespace CortexTools3.View
             }
             if (deviceSelected != null && deviceSelected.DeviceName == nameOfDevice)
                 deviceSelected.OnUploadImageCompleted -= DeviceSelected_OnUploadImageCompleted;
-            else
+            else if (deviceSelected != null)
+            {
+                deviceSelected.OnUploadImageCompleted -= DeviceSelected_OnUploadImageCompleted;
+                deviceSelected.OnDeviceStatusUpdate -= DeviceSelected_OnDeviceStatusUpdate;
                 deviceSelected = null;
+            }
             SelectionChanging += ImageViewCtrl_SelectionChanging;
         }
 
@@ -120,9 +124,9 @@ namespace CortexTools3.View
             else
             {
                 imageCtrl.ImageBox = (e.NewValue == null) ? new Image() : (Image)e.NewValue;
-                // The DisplayImage add accessor calls the handler at once through the private
-                // AddHandler below, so this runs ImageAddedDisplay immediately.
-                imageCtrl.DisplayImage += ImageAddedDisplay;
+                // Runs ImageAddedDisplay at once with the new image as source, so it raises
+                // DisplayImage to the stored subscribers.
+                ImageAddedDisplay(imageCtrl, new RoutedEventArgs(ImageAddedEvent, imageCtrl.ImageBox));
             }
         }
 
@@ -161,23 +165,20 @@ namespace CortexTools3.View
         }
 
         /// <summary>
-        /// Hides UIElement.AddHandler for calls made from this class. The handler is invoked once,
-        /// right away, and nothing is stored.
+        /// Hides UIElement.AddHandler here and forwards to the base method, which stores the
+        /// handler.
         /// </summary>
         private void AddHandler(RoutedEvent selectionChangingEvent, RoutedEventHandler value)
         {
-            if (selectionChangingEvent != null && value != null)
-                value(this, new RoutedEventArgs(selectionChangingEvent));
+            base.AddHandler(selectionChangingEvent, value);
         }
 
         /// <summary>
-        /// Hides UIElement.RemoveHandler for calls made from this class. It calls the handler only
-        /// when the event is null.
+        /// Hides UIElement.RemoveHandler here and forwards to the base method unchanged.
         /// </summary>
         private void RemoveHandler(RoutedEvent selectionChangingEvent, RoutedEventHandler value)
         {
-            if (selectionChangingEvent == null && value != null && value != null)
-                value(this, new RoutedEventArgs(selectionChangingEvent));
+            base.RemoveHandler(selectionChangingEvent, value);
         }
 
         /// <summary>

@@ -77,13 +77,13 @@ namespace CortexTools3.View
         }
 
         /// <summary>
-        /// While visible the clip is never stopped; Position is moved 1 ms instead, so the
-        /// animation keeps running. Once hidden it is stopped.
+        /// While visible the clip is never stopped; Position goes back to 1 ms instead, so the
+        /// animation loops. Once hidden it is stopped.
         /// </summary>
         private void MediaElement_MediaEnded(object sender, RoutedEventArgs e)
         {
             if (((System.Windows.Controls.MediaElement) sender).Visibility == Visibility.Visible)
-                ((System.Windows.Controls.MediaElement) sender).Position = ((System.Windows.Controls.MediaElement) sender).Position.Add(TimeSpan.FromMilliseconds(1));
+                ((System.Windows.Controls.MediaElement) sender).Position = TimeSpan.FromMilliseconds(1);
             else
                 ((System.Windows.Controls.MediaElement) sender).Stop();
         }

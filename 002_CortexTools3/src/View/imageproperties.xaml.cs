@@ -238,7 +238,7 @@ namespace CortexTools3.View
             if (annotation == "<property></property>")
             {
                 hasClearedTree = true;
-                sizeString = "0.00";
+                sizeString = string.Format("{0:n2}", 0M);
             } 
             else
             {
@@ -247,7 +247,7 @@ namespace CortexTools3.View
 
             hasTreeItems = hasTreeItems && !hasClearedTree;
 
-            if (sizeString != "0.00")
+            if (sizeString != string.Format("{0:n2}", 0M))
             {
                 // Overwrites the shared label table, so an XML node named "size" later shows this
                 // formatted length.
@@ -295,7 +295,7 @@ namespace CortexTools3.View
                 // Which "tab" are we looking at?
                 List<string> imageDatums = new List<string>();
                 // Only children with at least two child nodes are expanded entry by entry. With
-                // one child, the else branch takes n.FirstChild.Value as the single datum.
+                // one child or none, the else branch takes the text of n as the single datum.
                 if (n.ChildNodes.Count > 1)
                 {
                     // Go through the second level nodes and process each 
@@ -432,13 +432,13 @@ namespace CortexTools3.View
                 }
                 else
                 {
-                    // The Property ONLY contains one piece of data
-                    imageDatums.Add(n.FirstChild.Value.ToString());
+                    // The Property ONLY contains one piece of data, or none
+                    imageDatums.Add(n.InnerText);
                 }
                 string nodeName = (_properNames.ContainsKey(n.Name.ToLowerInvariant())) ? _properNames[n.Name.ToLowerInvariant()] : n.Name;
                 // "=\"" in OuterXml finds an attribute anywhere in the subtree, not only on n. A
                 // label already in ParsedImageProperties is also extended with attribute text; if
-                // it still collides, Add below throws ArgumentException.
+                // it still collides, the later entry replaces the earlier one.
                 if (n.OuterXml.Contains("=\"") || ParsedImageProperties.ContainsKey(nodeName))
                 {
                     // The nodeName has a Attribute with = sign
@@ -475,7 +475,7 @@ namespace CortexTools3.View
                     // matches.
                     if (nodeName == ResourceLibrary.LocalResources.ImagePropertiesRes.imagewidth || nodeName == ResourceLibrary.LocalResources.ImagePropertiesRes.imageheight)
                     {
-                        ParsedImageProperties.Add(nodeName, imageDatums);
+                        ParsedImageProperties[nodeName] = imageDatums;
                         continue;
                     }
                     int res = 0;
@@ -486,7 +486,7 @@ namespace CortexTools3.View
                         imageDatums[0] = res.ToString();
                 }
 
-                ParsedImageProperties.Add(nodeName, imageDatums);
+                ParsedImageProperties[nodeName] = imageDatums;
 
             }
 
@@ -496,10 +496,9 @@ namespace CortexTools3.View
 
             // Added last, so after a full parse the size is always the final top-level entry.
             TreeViewItem sizeEntry = new TreeViewItem();
-            // If this load had no non-zero size, the header falls back to the static
-            // _imageSizeString. That is the last size any instance set, or an empty string if none
-            // has.
-            sizeEntry.Header = (addImageSize) ? sizeString : _imageSizeString;
+            // If this load had no non-zero size, the header is empty rather than the size of an
+            // earlier image.
+            sizeEntry.Header = (addImageSize) ? sizeString : string.Empty;
             AnnotationTree.Items.Add(sizeEntry);
 
         }

@@ -56,11 +56,6 @@ namespace CortexTools3.View.MultiSizeImage
 
         private System.Drawing.Size viewport = new System.Drawing.Size(0, 0);
 
-        /// <summary>
-        /// The SCALE to scale up or down to
-        /// </summary>
-        private Double Scale = 0.5;
-
         ScrollViewer scrollOwner = null;
 
         /// <summary>
@@ -164,8 +159,8 @@ namespace CortexTools3.View.MultiSizeImage
         /// Reading ViewportWidth while Width is 0 or NaN (Auto) writes StartingWidth, 640, into
         /// Width as a side effect.
         /// </summary>
-        public Double ViewportWidth { get { if (Width == 0 || Double.IsNaN(Width)) Width = StartingWidth; return (Width); } set { if(value >= MaxWidth) Width = value; } }
-        public Double ViewportHeight { get { if (Height == 0 || Double.IsNaN(Height)) Height = StartingHeight; return (Height); } set { if(value >= MaxHeight) Height = value; } }
+        public Double ViewportWidth { get { if (Width == 0 || Double.IsNaN(Width)) Width = StartingWidth; return (Width); } set { if(value <= MaxWidth) Width = value; } }
+        public Double ViewportHeight { get { if (Height == 0 || Double.IsNaN(Height)) Height = StartingHeight; return (Height); } set { if(value <= MaxHeight) Height = value; } }
 
         public Double MinContentScale { get { return ((Double)GetValue(MinContentScaleProperty)); } set { SetValue(MinContentScaleProperty, value); } }
         public Double MaxContentScale { get { return ((Double)GetValue(MaxContentScaleProperty)); } set { SetValue(MaxContentScaleProperty, value); } }
@@ -177,7 +172,7 @@ namespace CortexTools3.View.MultiSizeImage
         public Double ContentViewportWidth { get { if (ActualWidth == 0 || ActualWidth == Double.NaN) return Width; else return ActualWidth; } set { Width = value; } }
         public Double ContentViewportHeight { get { if (ActualHeight == 0 || ActualHeight == Double.NaN) return Height; else return ActualHeight; } set { Height = value; } }
 
-        public Double ContentScale { get { return Scale; }  set { Scale = value; } }
+        public Double ContentScale { get { return ((Double)GetValue(ContentScaleProperty)); } set { SetValue(ContentScaleProperty, value); } }
 
         /// <summary>
         /// Occurs when <see cref="ContentScale"/> changes.  Used to default apps that wish to avoid conflicts between scale and focus updates.
@@ -304,7 +299,7 @@ namespace CortexTools3.View.MultiSizeImage
         private Int32 GetFramePixelDepth(BitmapFrame frame)
         {
             //JPEG XR Thumbnails may have low quality and lack metadata.
-            if (frame.Decoder.CodecInfo.ContainerFormat == new Guid("{a3a860c4-338f-4c17-919a-fba4b5628f21}") && frame.Thumbnail != null)
+            if (frame.Decoder.CodecInfo.ContainerFormat == new Guid("{57a37caa-367a-4540-916b-f183c5093a4b}") && frame.Thumbnail != null)
             {                
                 return frame.Thumbnail.Format.BitsPerPixel;
             }
@@ -450,13 +445,14 @@ namespace CortexTools3.View.MultiSizeImage
                 }
             }
                
-            // Frames are visited in ascending area, and the loop stops at the first one whose
-            // pixel area reaches the render area. The smallest covering frame wins, or the largest
+            // Frames are visited in ascending area, skipping those that share neither height nor
+            // width with the source, and the loop stops at the first one whose pixel area reaches
+            // the render area. The smallest covering frame wins, or the largest
             // when none covers it. A render size of 800x600 (480000) against frames of 307200 and
             // 1228800 picks the 1280x960 frame.
             foreach (BitmapSource avail in _availableFrames)
             {                
-                if (source.Height != avail.Height && source.Width != source.Width)
+                if (source.Height != avail.Height && source.Width != avail.Width)
                 {
                     continue;
                 }             
@@ -514,7 +510,7 @@ namespace CortexTools3.View.MultiSizeImage
 
                 Width = StartingWidth;
                 Height = StartingHeight;
-                MinWidth = StartingHeight;
+                MinWidth = StartingWidth;
                 MinHeight = StartingHeight;
 
                 ZoomTo(new Int32Rect(0, 0, (Int32)Width, (Int32)Height));
