@@ -109,9 +109,6 @@ namespace CortexTools3
         public static extern uint RegisterWindowMessage(string lpString);
 
         [DllImport("user32.dll")]
-        private static extern int SetWindowLong(IntPtr hWnd, int nIndex, uint dwNewLong);
-
-        [DllImport("user32.dll")]
         private static extern int SetWindowPos(IntPtr hwnd, int hwndInsertAfter, int x, int y, int cx, int cy,
             int uFlags);
 
