@@ -1,5 +1,5 @@
 // Stand-in for the DataMatrix.net library (DmtxImageEncoder and its options), which no package
-// registry reachable here serves. It holds only the members that 001_ConfToCode calls.
+// registry reachable here serves. It holds only the members that ConfToCode calls.
 // The symbol is encoded by ZXing.Net's DataMatrix writer, started in ASCII encodation; the
 // writer may switch encodation part way, which changes the modules but not the decoded text.
 // Characters 128-255 go into the symbol as the bytes of the same value (ISO-8859-1).

@@ -1,5 +1,5 @@
 // Stand-in for the Yahoo.Yui.Compressor library (YUI Compressor for .NET), which no package
-// registry reachable here serves. It holds only the members that 001_ConfToCode calls and
+// registry reachable here serves. It holds only the members that ConfToCode calls and
 // hands the work to NUglify; a script error throws, as the callers expect.
 using System;
 using System.Linq;
