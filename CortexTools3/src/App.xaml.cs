@@ -21,10 +21,6 @@ using System.Security.Policy;
 using System.Security.Permissions;
 using static CortexTools3.CortexTools;
 using Microsoft.Shell;
-using System.Collections.Generic;
-using System.Linq;
-using System;
-using System.Windows;
 using System.Security;
 using System.Runtime.ExceptionServices;
 
