@@ -245,7 +245,7 @@ namespace CortexTools3
             // The reset comes before UpdateComPorts so the refreshed port list reflects the reset
             // modems.
             hardwareDetector.ResetModemFromVcomBulk(); // reset any modems that had been set to VCOM From Bulk
-            var @null = hardwareDetector.UpdateComPorts(); // update available ports
+            hardwareDetector.UpdateComPorts(); // update available ports
             // CheckForVcomSavedDevices disables the item it matched, so a disabled item means a
             // VCOM entry was selected.
             if (!(itemSelected as MenuItem).IsEnabled)

@@ -88,15 +88,13 @@ namespace CortexTools3
                 var temp = (new Version()).VersionExtensionMethod("2.0.8");
                 if (curVersion.CompareTo(temp) < 0)
                 {
-                    var asset1 = firmwareAssetListing.results.Where(x => x.url.Contains(".bin")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
-                    latestVerFirmwareAsset = asset1;
+                    latestVerFirmwareAsset = firmwareAssetListing.results.Where(x => x.url.Contains(".bin")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
 
 
                 }
                 else
                 {
-                    var asset1 = firmwareAssetListing.results.Where(x => x.url.Contains(".crvfw")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
-                    latestVerFirmwareAsset = asset1;
+                    latestVerFirmwareAsset = firmwareAssetListing.results.Where(x => x.url.Contains(".crvfw")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
                 }
 
 
@@ -106,22 +104,19 @@ namespace CortexTools3
                 var temp = (new Version()).VersionExtensionMethod("1.12.2");
                 if (curVersion.CompareTo(temp) < 0)
                 {
-                    var asset1 = firmwareAssetListing.results.Where(x => x.url.Contains(".bin")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
-                    latestVerFirmwareAsset = asset1;
+                    latestVerFirmwareAsset = firmwareAssetListing.results.Where(x => x.url.Contains(".bin")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
 
 
                 }
                 else
                 {
-                    var asset1 = firmwareAssetListing.results.Where(x => x.url.Contains(".crvfw")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
-                    latestVerFirmwareAsset = asset1;
+                    latestVerFirmwareAsset = firmwareAssetListing.results.Where(x => x.url.Contains(".crvfw")).OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
                 }
 
             }
             else
             {
-                var asset1 = firmwareAssetListing.results.OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
-                latestVerFirmwareAsset = asset1;
+                latestVerFirmwareAsset = firmwareAssetListing.results.OrderBy(x => x.VersionNumber).ToList().LastOrDefault();
             }
 
 

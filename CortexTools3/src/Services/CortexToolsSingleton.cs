@@ -162,8 +162,7 @@ namespace CortexTools3.Services
         return;
       if(device.DeviceType == usbKeyboardBaseStation)
       {
-        CodeDevice temporalDevice = device;
-        SetCurrentDeviceAsUsbKeyboardBaseStation(temporalDevice);
+        SetCurrentDeviceAsUsbKeyboardBaseStation(device);
       }
     }
 
