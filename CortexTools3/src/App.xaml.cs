@@ -70,8 +70,6 @@ namespace CortexTools3
         [HandleProcessCorruptedStateExceptions]
         static int Main(string[] args)
         {
-            string Unique = "92E0F1E5-93AB-4755-BCB6-052514283ADC";
-
             // Settings, device configuration and language are set in the default domain before the
             // child domain starts, and Main runs again there, so this block executes once in each
             // domain.
