@@ -333,10 +333,10 @@ namespace CortexTools3
             // Only a MenuItem with event args returns true. The window with null args, as passed
             // from CommandBinding_CanExecute, takes the view check branch instead.
             var senderIsNotNull = (sender as MenuItem != null) && e != null;
-            var sender1 = sender as MenuItem;
+            var senderMenuItem = sender as MenuItem;
             if (senderIsNotNull)
             {
-                var resultName = GetRegisteredMenuItemInformation(sender, sender1, e);
+                var resultName = GetRegisteredMenuItemInformation(sender, senderMenuItem, e);
             }
             else if (sender is MainWindow)
             {

@@ -386,7 +386,7 @@ namespace CortexTools3.View.MultiSizeImage
                     string format_string = format.ToString();
                     if (_frame.Metadata != null)
                     {
-                        var xyz = _frame.Metadata;
+                        var metadata = _frame.Metadata;
                     }  
                 }
             }
