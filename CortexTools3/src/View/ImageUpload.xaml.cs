@@ -15,7 +15,7 @@ namespace CortexTools3.View
     public partial class ImageUpload : UserControl
     {
 
-        #region mama
+        #region Initialization
         public ImageUpload()
         {
             InitializeComponent();
