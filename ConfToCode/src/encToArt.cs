@@ -132,8 +132,7 @@ namespace ConfToCode
                         }
                     }
                     realBarcodeCode = realBarcodeCode + m.encodedString.Substring(start);
-                    var t = realBarcodeCode.Trim().Length;
-                    if (t.Equals(0))
+                    if (realBarcodeCode.Trim().Length == 0)
                     {
                         realBarcodeCode = string.Empty;
                     }
@@ -180,7 +179,7 @@ namespace ConfToCode
                                         datamatrix.Width, datamatrix.Height, GraphicsUnit.Pixel);
                                     graphicsOutputImage.DrawString(txt.text, txt.textFont, txt.brush, textX, textStartY);
                                 }
-                                double scaleToApply = Convert.ToDouble(param.outputScaling) * 0.75;
+                                double scaleToApply = param.outputScaling * 0.75;
                                 bmpObject.barcodeBitmap = ConfToCode.scaleBitmap(outputBitmap, scaleToApply);
                             }
                         }
