@@ -50,8 +50,8 @@ namespace ConfToCode
                     {
                         string tempFrom = Path.GetFileNameWithoutExtension(m.fileName);
                         //Keep the part of the file name starting at "From"
-                        int tempFirstFileName = tempFrom.IndexOf("From");
-                        tempFrom = tempFrom.Substring(tempFirstFileName);
+                        int fromIndex = tempFrom.IndexOf("From");
+                        tempFrom = tempFrom.Substring(fromIndex);
                         textLine = param.inputString.Substring(0, 50) + "...Truncated" + tempFrom;
                     }
                     else
