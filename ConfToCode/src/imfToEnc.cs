@@ -37,7 +37,7 @@ namespace ConfToCode
             //Check for comments and strip them off
             if (removeComments)
             {
-                if (line.Split('#').Count() > 2)
+                if (line.Split(commentChar).Count() > 2)
                 {
                     throw new ApplicationException(Properties.Resources.IMFCommentError);
                 }
