@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds every project of the solution, then runs every test project under Mono
-# (xvfb-run gives Windows Forms a display). Prints the runner's summary and "N passed, N failed".
+# (xvfb-run gives Windows Forms a display; a runner that hangs on shutting down is ended after
+# ten minutes). Prints the runner's summary and "N passed, N failed".
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -11,7 +12,7 @@ passed=0
 failed=0
 for dll in tests/*/bin/Release/net48/*.Tests.dll; do
     log=$(mktemp)
-    xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1 | tee "$log" || true
+    timeout -k 10 600 xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1 | tee "$log" || true
     summary=$(grep -E 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+' "$log" | tail -n 1 || true)
     rm -f "$log"
     if [ -z "$summary" ]; then
